@@ -72,7 +72,7 @@ public class Demo {
 	/// <summary>Runs one line: "[count] keys... buttons... mx=MouseX"; buttons press in the first frame only.</summary>
 	public string Run(string line) {
 		var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
-		int count = 1;
+		int count;
 		if (words.Count > 0 && int.TryParse(words[0], out count)) words.RemoveAt(0); else count = 1;
 		Input.Set(words.Where(w => !char.IsDigit(w[0]) && !w.Contains('=')),
 			words.Where(w => char.IsDigit(w[0])).Select(int.Parse),
