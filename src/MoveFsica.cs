@@ -17,6 +17,8 @@ public class MoveFsica : MonoBehaviour {
 	public GameObject obj_posaux;
 	public bool carregando;
 	public GameObject carregando_obj;
+	bool[] cliques = new bool[3];
+	bool tecla_l;
 	
 	/// <summary>
 	/// These defaults are set in the constructor, so values saved in the Inspector override them.
@@ -32,6 +34,12 @@ public class MoveFsica : MonoBehaviour {
 		
 	}
 	
+	// Clicks and key presses last one rendered frame, so Update keeps them for the next physics step.
+	void Update() {
+		for(int i=0;i<3;i++) if(Input.GetMouseButtonDown(i)) cliques[i]=true;
+		if(Input.GetKeyDown("l")) tecla_l=true;
+	}
+	
 	void FixedUpdate() {
 		// A carried ball is pinned to the helper point every physics step and its velocity is
 		// cleared, so it does not drift or fall.
@@ -41,9 +49,7 @@ public class MoveFsica : MonoBehaviour {
 				carregando_obj.transform.rotation = transform.rotation;
 				carregando_obj.rigidbody.velocity=Vector3.zero;
 				carregando_obj.rigidbody.angularVelocity=Vector3.zero;
-				// GetMouseButtonDown read in FixedUpdate can miss clicks or count one click twice,
-				// because it depends on frame timing.
-				if(Input.GetMouseButtonDown(0)){
+				if(cliques[0]){
 					carregando=false;
 					carregando_obj.rigidbody.AddRelativeForce(new Vector3(0,400,500));
 				}
@@ -56,7 +62,7 @@ public class MoveFsica : MonoBehaviour {
 		GameObject obj_novo=null;
 		Vector3 posicao_obj;
 		
-		if(Input.GetMouseButtonDown(2)){
+		if(cliques[2]){
 			posicao_obj = new Vector3();
 			posicao_obj = obj_posaux.transform.position;
 			
@@ -66,7 +72,7 @@ public class MoveFsica : MonoBehaviour {
 			obj_novo.name="Bola";
 			obj_novo.rigidbody.AddRelativeForce(new Vector3(0,400,500));
 		}
-		if(Input.GetMouseButtonDown(1)){
+		if(cliques[1]){
 			obj_novo = GameObject.CreatePrimitive(PrimitiveType.Sphere);
 			obj_novo.transform.position = transform.position;
 			// The sphere starts 2 units above the player, using only the y value.
@@ -83,7 +89,7 @@ public class MoveFsica : MonoBehaviour {
 			obj_novo.rigidbody.AddRelativeForce(new Vector3(0,400,500));
 		}
 		// The same key starts the sun fade and toggles the flashlight below.
-		if(Input.GetKeyDown("l")){
+		if(tecla_l){
 			desligando=true;
 		}
 		if(desligando){
@@ -95,7 +101,7 @@ public class MoveFsica : MonoBehaviour {
 			}			
 		}
 		
-		if(Input.GetKeyDown("l")){
+		if(tecla_l){
 			if(lanterna.enabled == true) lanterna.enabled=false; else lanterna.enabled=true;
 		}	
 		
@@ -113,6 +119,8 @@ public class MoveFsica : MonoBehaviour {
 		
 		// The force is applied in local space, so movement input follows the current facing.
 		rigidbody.AddRelativeForce(forca);	
+		cliques = new bool[3];
+		tecla_l = false;
 	}
 	
 	void OnCollisionEnter( Collision colisao ){

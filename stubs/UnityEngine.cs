@@ -183,15 +183,17 @@ public static class Engine {
 		Input.EndFrame();
 	}
 
-	public static void Frame() {
+	public static void Frame(int physicsSteps = 1) {
 		objects.AddRange(joining);
 		joining.Clear();
 		var scripts = objects.SelectMany(g => g.parts.OfType<MonoBehaviour>()).Where(s => s.enabled).ToList();
 		foreach (var s in scripts.Where(s => !s.started)) { s.started = true; Call(s, "Start"); }
-		foreach (var s in scripts) Call(s, "FixedUpdate");
-		foreach (var body in objects.Select(g => g.rigidbody).Where(b => b != null))
-			body.transform.position = Vector3.Of(body.transform.position.Num() + body.velocity.Num() * Time.deltaTime);
-		Touch();
+		for (int step = 0; step < physicsSteps; step++) {
+			foreach (var s in scripts) Call(s, "FixedUpdate");
+			foreach (var body in objects.Select(g => g.rigidbody).Where(b => b != null))
+				body.transform.position = Vector3.Of(body.transform.position.Num() + body.velocity.Num() * Time.deltaTime);
+			Touch();
+		}
 		foreach (var s in scripts) Call(s, "Update");
 		foreach (var obj in dying) {
 			obj.gone = true;

@@ -113,7 +113,7 @@ public class JobTests {
 
 	[Fact]
 	public void MouseButtonsSpawnBallsPushedForward() {
-		Run("1 1 2", "");
+		Run("1 1 2", "", "");
 		Assert.Equal("(50.00, 0.16, 2.20)", At(Find("Bola").transform));
 		var sphere = Find("Novo");
 		Assert.Equal("(50.00, 2.16, 0.20)", At(sphere.transform));
@@ -136,7 +136,7 @@ public class JobTests {
 		Run("");
 		Assert.Equal("(52.00, 0.00, 0.00)", At(ball.transform));
 		Assert.Equal(90, ball.transform.eulerAngles.y, 3);
-		Run("1 0");
+		Run("1 0", "");
 		Assert.False(d.jogador.carregando);
 		Assert.Equal("(10.00, 8.00, 0.00)", ball.rigidbody.velocity.ToString());
 	}
@@ -150,14 +150,25 @@ public class JobTests {
 
 	[Fact]
 	public void LKeyFadesTheSunToZeroAndSwitchesTheFlashlight() {
-		Run("l");
+		Run("l", "");
 		Assert.Equal(0.498f, d.jogador.sol.intensity, 4);
 		Assert.True(d.jogador.lanterna.enabled);
-		Run("", "l");
+		Run("l", "");
 		Assert.False(d.jogador.lanterna.enabled);
 		Run("300");
 		Assert.Equal(0, d.jogador.sol.intensity);
 		Assert.False(d.jogador.desligando);
+	}
+
+	[Fact]
+	public void EachClickAndLPressActsOnceWhateverThePhysicsStepsInItsFrame() {
+		foreach (int steps in new[] { 2, 0 }) {
+			Input.Set(new[] { "l" }, new[] { 1 }, 0);
+			Engine.Frame(steps);
+			Run("", "");
+			Assert.Equal(steps == 2, d.jogador.lanterna.enabled);
+			Assert.Equal(steps == 2 ? 1 : 2, Engine.Live.Count(g => g.name == "Novo"));
+		}
 	}
 
 	[Fact]
