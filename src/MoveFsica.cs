@@ -119,7 +119,7 @@ public class MoveFsica : MonoBehaviour {
 		
 		// The force is applied in local space, so movement input follows the current facing.
 		rigidbody.AddRelativeForce(forca);	
-		cliques = new bool[3];
+		Array.Clear(cliques, 0, cliques.Length);
 		tecla_l = false;
 	}
 	
