@@ -5,8 +5,8 @@ using UnityEngine;
 public class MoveFsica : MonoBehaviour {
 	public int pontos;
 	public Vector3 forca;
-	public float forca_basica;
-	public float forca_rotacao;
+	public float forca_basica=50;
+	public float forca_rotacao=90;
 	public float velocidade_atual;
 	public Light sol;
 	public Light lanterna;
@@ -20,14 +20,6 @@ public class MoveFsica : MonoBehaviour {
 	bool[] cliques = new bool[3];
 	bool tecla_l;
 	
-	/// <summary>
-	/// These defaults are set in the constructor, so values saved in the Inspector override them.
-	/// </summary>
-	public MoveFsica() {
-		forca_basica = 50;
-		forca_rotacao = 90;
-	}
-
 	// Use this for initialization
 	void Start () {
 		
