@@ -160,14 +160,14 @@ public class MoveFsica : MonoBehaviour {
 			// keep its entry momentum.
 			transform.position = new Vector3(-24,3,36);
 			transform.eulerAngles = new Vector3(0,90,0);
-			rigidbody.velocity = new Vector3(0,0,0);
-			rigidbody.angularVelocity = new Vector3(0,0,0);
+			rigidbody.velocity = Vector3.zero;
+			rigidbody.angularVelocity = Vector3.zero;
 		}
 		if(nomeObjeto=="Portal2"){
 			transform.position = new Vector3(24,3,-38);
 			transform.eulerAngles = new Vector3(0,270,0);
-			rigidbody.velocity = new Vector3(0,0,0);
-			rigidbody.angularVelocity = new Vector3(0,0,0);
+			rigidbody.velocity = Vector3.zero;
+			rigidbody.angularVelocity = Vector3.zero;
 		}
 
 		
