@@ -52,13 +52,9 @@ public class MoveFsica : MonoBehaviour {
 			}
 		}
 		GameObject obj_novo=null;
-		Vector3 posicao_obj;
 		
 		if(cliques[2]){
-			posicao_obj = new Vector3();
-			posicao_obj = obj_posaux.transform.position;
-			
-			obj_novo = (GameObject)Instantiate(obj_prefab,posicao_obj,transform.rotation);
+			obj_novo = (GameObject)Instantiate(obj_prefab,obj_posaux.transform.position,transform.rotation);
 			// The name Bola lets OnCollisionEnter treat this ball as something that can be picked
 			// up.
 			obj_novo.name="Bola";
@@ -67,10 +63,9 @@ public class MoveFsica : MonoBehaviour {
 		if(cliques[1]){
 			obj_novo = GameObject.CreatePrimitive(PrimitiveType.Sphere);
 			obj_novo.transform.position = transform.position;
-			// The sphere starts 2 units above the player, using only the y value.
-			float posX = obj_novo.transform.position.y+2;
+			// The sphere starts 2 units above the player.
 			Vector3 posi = obj_novo.transform.position;
-			posi.y = posX;
+			posi.y += 2;
 			obj_novo.transform.position=posi;
 			obj_novo.transform.rotation = transform.rotation;
 			obj_novo.name="Novo";
@@ -103,10 +98,8 @@ public class MoveFsica : MonoBehaviour {
 		forca.z = Input.GetAxis("Vertical") * forca_basica;
 		
 		// Yaw is set directly, so turning ignores the physics torque.
-		float posY = transform.eulerAngles.y + 
-			Input.GetAxis("Mouse X") * forca_rotacao * Time.deltaTime;
 		Vector3 angulo = transform.eulerAngles;
-		angulo.y = posY;
+		angulo.y += Input.GetAxis("Mouse X") * forca_rotacao * Time.deltaTime;
 		transform.eulerAngles = angulo;
 		
 		// The force is applied in local space, so movement input follows the current facing.
@@ -138,8 +131,6 @@ public class MoveFsica : MonoBehaviour {
 	}
 	
 	void OnCollisionStay( Collision colisao ){
-		string nomeObjeto = colisao.gameObject.name;
-		
 	}
 	
 	void OnCollisionExit( Collision colisao ){
